@@ -226,10 +226,12 @@ namespace PdfTurkKurulum.Tests
             File.WriteAllText(eski, "eski");
             string uyku = Path.Combine(Directory.CreateDirectory(Path.Combine(gecici, "uyku")).FullName, Kurucu.Surec);
             File.Copy("/bin/sleep", uyku);
+            File.Delete(Kurucu.Gunluk);
             using (Process acik = Process.Start(uyku, "60"))
                 try { Assert.Equal(1, Sessiz(Cevrimdisi, "--baslatma")); }
                 finally { acik.Kill(); acik.WaitForExit(); }
             Assert.True(File.Exists(eski));
+            Assert.Contains("Durdu: PDF-Türk şu an açık", File.ReadAllText(Kurucu.Gunluk));
         }
 
         [Fact]
