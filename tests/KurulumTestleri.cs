@@ -33,9 +33,9 @@ namespace PdfTurkKurulum.Tests
         // --- Yardımcılar ---------------------------------------------------
 
         /// <summary>Runs an installer under mono as a user does; returns its exit code.</summary>
-        private static int Calistir(string kurucu, params string[] argumanlar)
+        private static int Calistir(string kurucu, string argumanlar)
         {
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + kurucu + "\" " + string.Join(" ", argumanlar));
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + kurucu + "\" " + argumanlar);
             psi.UseShellExecute = false;
             using (Process surec = Process.Start(psi))
             {
