@@ -16,7 +16,8 @@ namespace PdfTurkKurulum.Tests
     {
         private static readonly string Kok =
             Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", ".."));
-        private static readonly string Zip = Path.Combine(Kok, "stubs", "paket", "PDF-Turk.zip");
+        private static readonly string PaketKlasoru = Path.Combine(Kok, "stubs", "paket");
+        private static readonly string Zip = Path.Combine(PaketKlasoru, "PDF-Turk.zip");
         private const string KaldirmaAnahtari = @"Software\Microsoft\Windows\CurrentVersion\Uninstall\PDF-Türk";
 
         private readonly string gecici = Path.Combine(Path.GetTempPath(), "pdfturk-test-" + Guid.NewGuid().ToString("N"));
@@ -64,7 +65,7 @@ namespace PdfTurkKurulum.Tests
         /// <summary>Serves the given bytes at the address that paket.txt names.</summary>
         private static HttpListener Sun(byte[] veri)
         {
-            Uri adres = new Uri(File.ReadAllLines(Path.Combine(Kok, "stubs", "paket", "paket.txt"))[0]);
+            Uri adres = new Uri(File.ReadAllLines(Path.Combine(PaketKlasoru, "paket.txt"))[0]);
             HttpListener dinleyici = new HttpListener();
             dinleyici.Prefixes.Add(adres.GetLeftPart(UriPartial.Authority) + "/");
             dinleyici.Start();
