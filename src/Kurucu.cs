@@ -46,8 +46,10 @@ namespace PdfTurkKurulum
         public static string HedefKlasor(string secilen)
         {
             // Trailing separators are stripped so that GetFileName returns the last folder name
-            // instead of an empty string.
-            string tam = Path.GetFullPath(secilen.Trim().TrimEnd('\\', '/'));
+            // instead of an empty string; a drive root keeps its separator, since "C:" alone
+            // means the current folder on that drive.
+            string tam = Path.GetFullPath(secilen.Trim());
+            if (tam.Length > Path.GetPathRoot(tam).Length) tam = tam.TrimEnd('\\', '/');
             // The program folder is appended unless the chosen path already ends in it, so picking
             // the same folder twice does not nest it.
             if (!string.Equals(Path.GetFileName(tam), Uygulama, StringComparison.OrdinalIgnoreCase))

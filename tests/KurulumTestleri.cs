@@ -204,6 +204,8 @@ namespace PdfTurkKurulum.Tests
             Assert.Equal(Path.Combine(secilen, Kurucu.Uygulama), Kurucu.HedefKlasor(secilen + "/"));
             Assert.Equal(program, Kurucu.HedefKlasor(program));
             Assert.Equal(program, Kurucu.HedefKlasor(program + "//"));
+            string kok = Path.GetPathRoot(gecici);
+            Assert.Equal(Path.Combine(kok, Kurucu.Uygulama), Kurucu.HedefKlasor(kok));
         }
 
         [Fact]
