@@ -144,10 +144,14 @@ namespace PdfTurkKurulum
             return b;
         }
 
+        /// <summary>
+        /// The old page's controls are disposed, not just removed, so their window handles are
+        /// freed; disposing a control also takes it out of its panel.
+        /// </summary>
         private void Temizle()
         {
-            sayfa.Controls.Clear();
-            alt.Controls.Clear();
+            while (sayfa.Controls.Count > 0) sayfa.Controls[0].Dispose();
+            while (alt.Controls.Count > 0) alt.Controls[0].Dispose();
         }
 
         private TableLayoutPanel Sutun()
