@@ -198,9 +198,9 @@ namespace PdfTurkKurulum
             Directory.CreateDirectory(klasor);
             // Free space is measured on the target drive after creating the folder, because the
             // drive root is taken from that path.
-            long bosKb = new DriveInfo(Path.GetPathRoot(klasor)).AvailableFreeSpace / (1024 * 1024);
-            if (bosKb < GerekenMb)
-                throw new Durdur("Diskte yeterli yer yok (" + bosKb + " MB boş, " + GerekenMb + " MB gerekli).");
+            long bosMb = new DriveInfo(Path.GetPathRoot(klasor)).AvailableFreeSpace / (1024 * 1024);
+            if (bosMb < GerekenMb)
+                throw new Durdur("Diskte yeterli yer yok (" + bosMb + " MB boş, " + GerekenMb + " MB gerekli).");
 
             string hazirlanan = Path.Combine(klasor, "_kurulum-yeni");
             Sil(hazirlanan);
